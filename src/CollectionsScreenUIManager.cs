@@ -261,7 +261,7 @@ public class CollectionsScreenUIManager : Singleton<CollectionsScreenUIManager>
 		collectionsCardItems.Clear();
 
 		foreach (Transform child in collectionsScrollRect.content) {
-			GameObject.Destroy (child);
+			GameObject.Destroy (child.gameObject);
 		}
 	}
 

@@ -59,7 +59,7 @@ public static class Host
 				throw new ArgumentException ("unknown command '" + words [0] + "'");
 			}
 			Engine.Step (5);
-		} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
+		} catch (Exception e) {
 			Console.WriteLine ("Error: " + e.Message);
 		}
 	}

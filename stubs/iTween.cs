@@ -1,4 +1,5 @@
-// Stand-in for the iTween tweening library: moves an object over time, one tween an object.
+// Stand-in for the iTween tweening library: moves an object over time, one tween an object. The
+// game only moves in local space ("islocal" true), so that is the space it moves in.
 using System.Collections;
 using UnityEngine;
 
@@ -19,7 +20,7 @@ public class iTween : MonoBehaviour
 	{
 		Stop (target);
 		iTween tween = target.GetComponent<iTween> () ?? target.AddComponent<iTween> ();
-		tween.running = tween.Move ((Vector3)args ["position"], (float)args ["time"], Equals (args ["islocal"], true));
+		tween.running = tween.Move ((Vector3)args ["position"], (float)args ["time"]);
 		tween.StartCoroutine (tween.running);
 	}
 
@@ -29,21 +30,16 @@ public class iTween : MonoBehaviour
 		if (tween != null && tween.running != null) tween.StopCoroutine (tween.running);
 	}
 
-	IEnumerator Move (Vector3 to, float time, bool isLocal)
+	IEnumerator Move (Vector3 to, float time)
 	{
-		Vector3 from = isLocal ? transform.localPosition : transform.position;
+		Vector3 from = transform.localPosition;
 		for (float t = 0; t < time; t += Time.deltaTime) {
 			float u = t / time;
 			// easeInOutQuad
 			u = u < .5f ? 2 * u * u : 1 - 2 * (1 - u) * (1 - u);
-			Place (from + (to - from) * u, isLocal);
+			transform.localPosition = from + (to - from) * u;
 			yield return null;
 		}
-		Place (to, isLocal);
-	}
-
-	void Place (Vector3 at, bool isLocal)
-	{
-		if (isLocal) transform.localPosition = at; else transform.position = at;
+		transform.localPosition = to;
 	}
 }

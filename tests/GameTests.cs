@@ -70,18 +70,13 @@ public class GameTests
 	}
 
 	[Fact]
-	public void WatchingAVideoCountsTheRewardAndSendsTheEvent ()
+	public void WatchingAVideoCountsTheRewardUpToTheDailyLimit ()
 	{
 		Assert.Equal ("100100", AdState ());
 		string output = Run ("click showAdButton");
 		Assert.Equal (1, Game.playerStats.adViews);
 		Assert.Contains ("Analytics: chartboost_ad_watched value=1", output);
 		Assert.Equal ("100100", AdState ());
-	}
-
-	[Fact]
-	public void AtTheDailyLimitTheAdButtonsSayAllUsed ()
-	{
 		Game.playerStats.adViews = Game.adViewDailyLimit - 1;
 		Run ("click showAdButton");
 		Assert.Equal ("001001", AdState ());

@@ -209,6 +209,7 @@ public class BattleFormationCardItem : MonoBehaviour
 			myStackCardQuantityText.gameObject.SetActive(false);
 			myCreatureHearts.ClearCreatureHearts();
 			myRangeBox.gameObject.SetActive(false);
+			myCreatureCardImageContainer.SetActive(false);
 		}
 		else
 		{
@@ -314,6 +315,7 @@ public class BattleFormationCardItem : MonoBehaviour
 					myRangeBox.color = SingletonPersistent<GameManager>.Instance.factionColors[(int)newCard.faction];
 					
 					//set number of evolution dots
+					evolveDots.gameObject.SetActive(true);
 					evolveDots.SetColors(myCard.faction, myCard.evolution);
 					
 				}
@@ -326,6 +328,11 @@ public class BattleFormationCardItem : MonoBehaviour
 					myRangeBox.color = GameManager.stackCardColor;
 
 					evolveDots.gameObject.SetActive(false);
+
+					for(int i = 0; i < myRarityStars.Length; i++)
+					{
+						myRarityStars[i].enabled = false;
+					}
 				}
 				
 				myCreatureHearts.ClearCreatureHearts();

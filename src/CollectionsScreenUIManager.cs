@@ -114,9 +114,11 @@ public class CollectionsScreenUIManager : Singleton<CollectionsScreenUIManager>
 
 	public void DeactivateInactiveCards(int index){
 
+		// An empty familyOrder pages the families in enum order, as PopulateDeck does.
+		FamilyType family = familyOrder.Count > 0 ? familyOrder[index] : (FamilyType)index;
 		foreach(CollectionCardSlotItem card in collectionsCardItems)
 		{
-			if(card.myCard.family == familyOrder[index] || (card.myCard.family == FamilyType.Muerto && familyOrder[index] == FamilyType.Life))
+			if(card.myCard.family == family || (card.myCard.family == FamilyType.Muerto && family == FamilyType.Life))
 			{
 			}
 		}
@@ -259,6 +261,7 @@ public class CollectionsScreenUIManager : Singleton<CollectionsScreenUIManager>
 		}
 		collectionsCardObjects.Clear ();
 		collectionsCardItems.Clear();
+		familyCellElements.Clear();
 
 		foreach (Transform child in collectionsScrollRect.content) {
 			GameObject.Destroy (child.gameObject);

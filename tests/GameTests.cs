@@ -143,6 +143,8 @@ public class GameTests
 		Assert.Equal ("0", card.myStackCardQuantityText.text);
 		Engine.Step (40);
 		Assert.False (card.gameObject.activeSelf);
+		card.ChangeCard (Game.masterCharacterDeck [0], 0);
+		Assert.True (card.evolveDots.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -160,6 +162,8 @@ public class GameTests
 		Assert.False (part.gameObject.activeSelf);
 		part.ReceiveDamage (10);
 		Assert.Equal (120, part.CurrentHealth);
+		creature.ChangeCard (new Card (), 0);
+		Assert.False (creature.myCreatureCardImageContainer.activeSelf);
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ public class AdvertisingManager : SingletonPersistent<AdvertisingManager>
 
 		if ( SingletonPersistent<GameManager>.Instance.useAppLovin )
 		{
-			Debug.Log( string.Format( "<<APP LOVIN>> INITIALIZE APP LOVIN PLUGIN" ) );
+			Debug.Log( "<<APP LOVIN>> INITIALIZE APP LOVIN PLUGIN" );
 
 			// Initialize plugin
 			AppLovin.InitializeSdk();
@@ -57,13 +57,13 @@ public class AdvertisingManager : SingletonPersistent<AdvertisingManager>
 
 		if ( SingletonPersistent<GameManager>.Instance.useChartboostVideo )
 		{
-			Debug.Log( string.Format( "<<CHARTBOOST>> INITIALIZE CHARTBOOST PLUGIN" ) );
+			Debug.Log( "<<CHARTBOOST>> INITIALIZE CHARTBOOST PLUGIN" );
 
 			SetupChartboostDelegates();
 			Chartboost.setAutoCacheAds( true );
 
 			// Cache the rewarded video
-			Debug.Log( string.Format( "<<CHARTBOOST>> ABOUT TO CACHE VIDS FUNC" ) );
+			Debug.Log( "<<CHARTBOOST>> ABOUT TO CACHE VIDS FUNC" );
 			Chartboost.cacheRewardedVideo( CBLocation.locationFromName( locationToCheck ) );
 		}
 

@@ -443,7 +443,7 @@ public class BattleFormationCardItem : MonoBehaviour
 				CurrentStackCardQuantity = (currentHealth / SingletonPersistent<GameManager>.Instance.stackCardHealthPerCard) + 1;
 				// Attack scales with the remaining cards, e.g. attack 12 × 2 cards = 24. It
 				// changes only when the quantity drops.
-				currentAttack = (int)myCard.attack * currentStackCardQuantity;
+				currentAttack = myCard.attack * currentStackCardQuantity;
 			}
 			
 			//Stack card loses some defense each time it is hit
@@ -479,7 +479,6 @@ public class BattleFormationCardItem : MonoBehaviour
 		{
 			// Healing is a fraction of max health, e.g. 0.25 × 200 = 50, capped at max below.
 			int healAmount= Mathf.RoundToInt(healPercentage * myCard.health);
-			int startingHealth = currentHealth;
 			currentHealth = Mathf.Min(currentHealth + healAmount, myCard.health);
 			
 			Slider health = (myCard.cardType == CardType.Creature) ? myCreatureHealthBar : myCardHealthBar;
@@ -755,7 +754,6 @@ public class BattleFormationCardItem : MonoBehaviour
 	
 	IEnumerator FadeCanvas( float time, float from, float to )
 	{
-		float alpha = from;
 		for (float t = 0f; t < time; t += Time.deltaTime)
 		{
 			SetAlpha(from + (to - from) * (t/time) );

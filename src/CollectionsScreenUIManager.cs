@@ -222,8 +222,7 @@ public class CollectionsScreenUIManager : Singleton<CollectionsScreenUIManager>
 				}
 
 
-				GameObject newCardObject = null;
-				newCardObject = (GameObject)Instantiate (collectionsSlotPrefab);
+				GameObject newCardObject = Instantiate (collectionsSlotPrefab);
 				newCardObject.transform.SetParent (familyGridCell.transform, false);
 				CollectionCardSlotItem newCardObjectDeckCard = newCardObject.GetComponent<CollectionCardSlotItem> ();
 				newCardObjectDeckCard.AssignCard (familySpeciesCollection [j]);

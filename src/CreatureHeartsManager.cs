@@ -21,7 +21,7 @@ public class CreatureHeartsManager : MonoBehaviour {
 
 		for (int i = 0; i < level; i++) {
 
-			GameObject heartObject = (GameObject)Instantiate (creatureHeartPrefab);
+			GameObject heartObject = Instantiate (creatureHeartPrefab);
 			heartObject.transform.SetParent (gridParent.transform, false);
 			
 			if (i < durability) {

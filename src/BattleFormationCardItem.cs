@@ -526,7 +526,7 @@ public class BattleFormationCardItem : MonoBehaviour
 	}
 	
 	
-	public void UpdateHealthBar( bool updateHeatlhBar ) //normally, the healthbar would have been updated in receivedamage, but we run into issues when we use coroutines on cards that may die because this script gets disabled
+	public void UpdateHealthBar( bool updateHealthBar ) //normally, the healthbar would have been updated in receivedamage, but we run into issues when we use coroutines on cards that may die because this script gets disabled
 	{
 		// A card at exactly full health is skipped, as are creature parts. Healing to full is
 		// animated by ReceiveHealing instead.
